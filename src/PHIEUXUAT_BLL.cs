@@ -121,10 +121,10 @@ namespace QLLINHKIEN.BLL
             getData.MyExecuteNonQuery("updateCTPX", p);
         }
 
-        public void deleteCTPX(string mapn, string mamh)
+        public void deleteCTPX(string mapx, string mamh)
         {
             SqlParameter[] p = new SqlParameter[2];
-            p[0] = new SqlParameter("@mapx", mapn);
+            p[0] = new SqlParameter("@mapx", mapx);
             p[1] = new SqlParameter("@mamh", mamh);
             getData.MyExecuteNonQuery("deleteCTPX", p);
         }
