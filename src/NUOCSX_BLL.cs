@@ -35,12 +35,12 @@ namespace QLLINHKIEN.BLL
         }
 
         // update
-        public void updateNUOCSX(string _prev, string manuocsx, string tennuocsx)
+        public void updateNUOCSX(string manuocsx_prev, string manuocsx, string tennuocsx)
         {
             SqlParameter[] p = new SqlParameter[3];
             p[1] = new SqlParameter("@manuocsx", manuocsx);
             p[2] = new SqlParameter("@tennuocsx", tennuocsx);
-            p[0] = new SqlParameter("@manuocsx_prev", _prev);
+            p[0] = new SqlParameter("@manuocsx_prev", manuocsx_prev);
             getData.MyExecuteNonQuery("updateNUOCSX", p);
         }
 

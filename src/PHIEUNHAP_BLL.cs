@@ -37,14 +37,14 @@ namespace QLLINHKIEN.BLL
             getdata.MyExecuteNonQuery("insertPN", para);
         }
         // sua phieu nhap
-        public void updatePN(string _prev, string mapn, string ngaynhap, string manv, string mansx)
+        public void updatePN(string mapn_prev, string mapn, string ngaynhap, string manv, string mansx)
         {
             SqlParameter[] para = new SqlParameter[5];
             para[0] = new SqlParameter("@mapn", mapn);
             para[1] = new SqlParameter("@ngaynhap", Convert.ToDateTime(ngaynhap));
             para[2] = new SqlParameter("@manv", manv);
             para[3] = new SqlParameter("@mansx", mansx);
-            para[4] = new SqlParameter("@mapn_prev", _prev);
+            para[4] = new SqlParameter("@mapn_prev", mapn_prev);
             getdata.MyExecuteNonQuery("updatePN", para);
         }
         // xoa phieu nhap
